@@ -104,7 +104,7 @@ namespace DPFPCtlXLib.Tests
             Assert.Empty(control.Sinks);
 
             events.OnFingerTouch += third;
-            events.OnFingerTouch -= first;
+            events.OnFingerTouch -= (a, b) => log.Add("never added");
             Assert.Single(control.Sinks);
             Fire(control, "OnFingerTouch");
             Assert.Equal(new[] { "second", "third" }, log);
