@@ -1,6 +1,6 @@
 // Stand-in, not the real thing: it plays the ActiveX control (its connection point, and firing
 // events to the advised sinks) and the runtime's event hookup that Mono lacks (creating the
-// provider named by an _Event interface's ComEventInterface attribute). No COM runs here.
+// provider named by an _Event interface's ComEventInterface attribute). No real control or COM server runs here.
 namespace DPFPCtlXLib.Stubs
 {
     using System;
