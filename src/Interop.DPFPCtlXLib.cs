@@ -150,16 +150,16 @@ namespace DPFPCtlXLib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint instance = null;
+            IConnectionPoint connectionPoint = null;
             // Interface ID of the enrollment event interface. Guid(byte[]) reads the first three
             // fields little-endian, so the bytes do not appear in the same order as the string
             // form.
-            Guid gUID = new Guid(new byte[] { 0x88, 0xf8, 0xf8, 0xf4, 0x90, 0xde, 0x67, 0x46, 0x98, 0xcd, 235, 0x3b, 0x4c, 140, 13, 0x1d });
+            Guid interfaceId = new Guid(new byte[] { 0x88, 0xf8, 0xf8, 0xf4, 0x90, 0xde, 0x67, 0x46, 0x98, 0xcd, 0xeb, 0x3b, 0x4c, 0x8c, 0x0d, 0x1d });
             // A failing HRESULT from the control surfaces as an exception here. The two
             // assignments below are then skipped, m_ConnectionPoint stays null, and the next add
             // runs Init again.
-            m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out instance);
-            m_ConnectionPoint = (IConnectionPoint)instance;
+            m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
+            m_ConnectionPoint = connectionPoint;
             // Created after the connection point is found, so the list never exists without a
             // connection point.
             m_aEventSinkHelpers = new ArrayList();
@@ -1032,13 +1032,13 @@ namespace DPFPCtlXLib
 
         private void Init()
         {
-            IConnectionPoint instance = null;
+            IConnectionPoint connectionPoint = null;
             // Interface ID of the verification event interface, read by Guid(byte[]) with the
             // first three fields little-endian.
-            Guid gUID = new Guid(new byte[] { 0x5f, 0xf3, 0xd5, 14, 0x45, 0x4e, 0x21, 0x4a, 0xa5, 0xb1, 15, 0x30, 0xeb, 0xc6, 0x6c, 4 });
+            Guid interfaceId = new Guid(new byte[] { 0x5f, 0xf3, 0xd5, 0x0e, 0x45, 0x4e, 0x21, 0x4a, 0xa5, 0xb1, 0x0f, 0x30, 0xeb, 0xc6, 0x6c, 0x04 });
             // If this throws, m_ConnectionPoint stays null and the next add retries Init.
-            m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out instance);
-            m_ConnectionPoint = (IConnectionPoint)instance;
+            m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
+            m_ConnectionPoint = connectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
 
