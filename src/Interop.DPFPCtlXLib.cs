@@ -225,20 +225,20 @@ namespace DPFPCtlXLib
                         // tells whether the sink being removed is the last one.
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Sinks of other events have this field null and are skipped.
                                 if ((helper.m_OnDeleteDelegate != null) && (helper.m_OnDeleteDelegate.Equals(eventSink)))
                                 {
                                     // RemoveAt shifts the later entries, but the loop breaks right
                                     // after, so the stale index and count are never used again.
                                     // Duplicate subscriptions need one remove each.
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     // The last subscription of any event is gone. The connection
                                     // point is released and both fields are reset, so the next add
@@ -253,9 +253,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -312,17 +312,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnEnroll have this field set.
                                 if ((helper.m_OnEnrollDelegate != null) && (helper.m_OnEnrollDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     // The pre-removal count of 1 means the list is now empty.
                                     if (count <= 1)
@@ -333,9 +333,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -391,17 +391,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnFingerTouch have this field set.
                                 if ((helper.m_OnFingerTouchDelegate != null) && (helper.m_OnFingerTouchDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -411,9 +411,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -469,17 +469,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnFingerRemove have this field set.
                                 if ((helper.m_OnFingerRemoveDelegate != null) && (helper.m_OnFingerRemoveDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -489,9 +489,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -547,17 +547,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnComplete have this field set.
                                 if ((helper.m_OnCompleteDelegate != null) && (helper.m_OnCompleteDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -567,9 +567,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -625,17 +625,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnReaderConnect have this field set.
                                 if ((helper.m_OnReaderConnectDelegate != null) && (helper.m_OnReaderConnectDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -645,9 +645,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -703,18 +703,18 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnReaderDisconnect have this field
                                 // set.
                                 if ((helper.m_OnReaderDisconnectDelegate != null) && (helper.m_OnReaderDisconnectDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -724,9 +724,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -782,17 +782,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnSampleQuality have this field set.
                                 if ((helper.m_OnSampleQualityDelegate != null) && (helper.m_OnSampleQualityDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -802,9 +802,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -860,17 +860,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnStartEnroll have this field set.
                                 if ((helper.m_OnStartEnrollDelegate != null) && (helper.m_OnStartEnrollDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -880,9 +880,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -938,17 +938,17 @@ namespace DPFPCtlXLib
                     {
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPEnrollmentControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 // Only sinks created by add_OnCancelEnroll have this field set.
                                 if ((helper.m_OnCancelEnrollDelegate != null) && (helper.m_OnCancelEnrollDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     if (count <= 1)
                                     {
@@ -958,9 +958,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
@@ -1091,16 +1091,16 @@ namespace DPFPCtlXLib
                         // Count before removal. A value of 1 means this removal empties the list.
                         int count = m_aEventSinkHelpers.Count;
 
-                        int num2 = 0;
+                        int index = 0;
                         if (0 < count)
                         {
                             _IDPFPVerificationControlEvents_SinkHelper helper;
                             do
                             {
-                                helper = (_IDPFPVerificationControlEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                helper = (_IDPFPVerificationControlEvents_SinkHelper)m_aEventSinkHelpers[index];
                                 if ((helper.m_OnCompleteDelegate != null) && (helper.m_OnCompleteDelegate.Equals(eventSink)))
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(num2);
+                                    m_aEventSinkHelpers.RemoveAt(index);
                                     m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                                     // The last handler is gone. The connection point is released
                                     // and both fields are reset so the next add reattaches.
@@ -1112,9 +1112,9 @@ namespace DPFPCtlXLib
                                     }
                                     break;
                                 }
-                                num2++;
+                                index++;
                             }
-                            while (num2 < count);
+                            while (index < count);
                         }
                     }
                 }
