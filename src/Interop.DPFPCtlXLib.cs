@@ -172,7 +172,7 @@ namespace DPFPCtlXLib
         public void add_OnDelete(_IDPFPEnrollmentControlEvents_OnDeleteEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             // Serializes with every other add and remove on this provider, so a remove cannot
             // release the connection point while an add is using it.
             Monitor.Enter(this);
@@ -188,12 +188,11 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
                     // Advise runs before the sink is stored. If it throws, nothing is added to the
                     // list and the finally block still releases the lock. An event fired before
                     // the delegate is set on the next lines finds it null and is skipped.
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnDeleteDelegate = eventSink;
                     // The sink is kept here so that remove can find it by delegate and pass its
                     // cookie to Unadvise.
@@ -272,7 +271,7 @@ namespace DPFPCtlXLib
         public void add_OnEnroll(_IDPFPEnrollmentControlEvents_OnEnrollEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -284,9 +283,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnEnrollDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -352,7 +350,7 @@ namespace DPFPCtlXLib
         public void add_OnFingerTouch(_IDPFPEnrollmentControlEvents_OnFingerTouchEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -364,9 +362,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnFingerTouchDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -430,7 +427,7 @@ namespace DPFPCtlXLib
         public void add_OnFingerRemove(_IDPFPEnrollmentControlEvents_OnFingerRemoveEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -442,9 +439,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnFingerRemoveDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -508,7 +504,7 @@ namespace DPFPCtlXLib
         public void add_OnComplete(_IDPFPEnrollmentControlEvents_OnCompleteEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -520,9 +516,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnCompleteDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -586,7 +581,7 @@ namespace DPFPCtlXLib
         public void add_OnReaderConnect(_IDPFPEnrollmentControlEvents_OnReaderConnectEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -598,9 +593,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnReaderConnectDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -664,7 +658,7 @@ namespace DPFPCtlXLib
         public void add_OnReaderDisconnect(_IDPFPEnrollmentControlEvents_OnReaderDisconnectEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -676,9 +670,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnReaderDisconnectDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -743,7 +736,7 @@ namespace DPFPCtlXLib
         public void add_OnSampleQuality(_IDPFPEnrollmentControlEvents_OnSampleQualityEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -755,9 +748,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnSampleQualityDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -821,7 +813,7 @@ namespace DPFPCtlXLib
         public void add_OnStartEnroll(_IDPFPEnrollmentControlEvents_OnStartEnrollEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -833,9 +825,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnStartEnrollDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -899,7 +890,7 @@ namespace DPFPCtlXLib
         public void add_OnCancelEnroll(_IDPFPEnrollmentControlEvents_OnCancelEnrollEventHandler eventSink)
         {
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -911,9 +902,8 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    count = 0;
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnCancelEnrollDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
@@ -1048,7 +1038,7 @@ namespace DPFPCtlXLib
         public void add_OnComplete(_IDPFPVerificationControlEvents_OnCompleteEventHandler eventSink)
         {
             _IDPFPVerificationControlEvents_SinkHelper item = null;
-            int count;
+            int cookie;
             Monitor.Enter(this);
             checked
             {
@@ -1060,11 +1050,10 @@ namespace DPFPCtlXLib
                     }
 
                     item = new _IDPFPVerificationControlEvents_SinkHelper();
-                    count = 0;
                     // Advise runs before the sink is listed. A failure leaves the list unchanged,
                     // and the finally block releases the lock.
-                    m_ConnectionPoint.Advise(item, out count);
-                    item.m_dwCookie = count;
+                    m_ConnectionPoint.Advise(item, out cookie);
+                    item.m_dwCookie = cookie;
                     item.m_OnCompleteDelegate = eventSink;
                     m_aEventSinkHelpers.Add(item);
                 }
