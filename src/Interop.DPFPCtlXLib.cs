@@ -176,32 +176,27 @@ namespace DPFPCtlXLib
             // Serializes with every other add and remove on this provider, so a remove cannot
             // release the connection point while an add is using it.
             Monitor.Enter(this);
-            // Overflow checking has no effect on this method's logic. It only makes any arithmetic
-            // in the block throw instead of wrapping.
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    // Advise runs before the sink is stored. If it throws, nothing is added to the
-                    // list and the finally block still releases the lock. An event fired before
-                    // the delegate is set on the next lines finds it null and is skipped.
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnDeleteDelegate = eventSink;
-                    // The sink is kept here so that remove can find it by delegate and pass its
-                    // cookie to Unadvise.
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                // Advise runs before the sink is stored. If it throws, nothing is added to the
+                // list and the finally block still releases the lock. An event fired before
+                // the delegate is set on the next lines finds it null and is skipped.
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnDeleteDelegate = eventSink;
+                // The sink is kept here so that remove can find it by delegate and pass its
+                // cookie to Unadvise.
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -213,55 +208,52 @@ namespace DPFPCtlXLib
         public void remove_OnDelete(_IDPFPEnrollmentControlEvents_OnDeleteEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                // Null when nothing is subscribed, and there is then nothing to detach.
+                if (m_aEventSinkHelpers != null)
                 {
-                    // Null when nothing is subscribed, and there is then nothing to detach.
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        // This is the count before removal. Comparing it with 1 below therefore
-                        // tells whether the sink being removed is the last one.
-                        int count = m_aEventSinkHelpers.Count;
+                    // This is the count before removal. Comparing it with 1 below therefore
+                    // tells whether the sink being removed is the last one.
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Sinks of other events have this field null and are skipped.
+                            if ((helper.m_OnDeleteDelegate != null) && (helper.m_OnDeleteDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Sinks of other events have this field null and are skipped.
-                                if ((helper.m_OnDeleteDelegate != null) && (helper.m_OnDeleteDelegate.Equals(eventSink)))
+                                // RemoveAt shifts the later entries, but the loop breaks right
+                                // after, so the stale index and count are never used again.
+                                // Duplicate subscriptions need one remove each.
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                // The last subscription of any event is gone. The connection
+                                // point is released and both fields are reset, so the next add
+                                // runs Init again.
+                                if (count <= 1)
                                 {
-                                    // RemoveAt shifts the later entries, but the loop breaks right
-                                    // after, so the stale index and count are never used again.
-                                    // Duplicate subscriptions need one remove each.
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    // The last subscription of any event is gone. The connection
-                                    // point is released and both fields are reset, so the next add
-                                    // runs Init again.
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        // Both fields must be null together, because add tests
-                                        // m_ConnectionPoint and remove tests the list.
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    // Both fields must be null together, because add tests
+                                    // m_ConnectionPoint and remove tests the list.
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -273,25 +265,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnEnrollDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnEnrollDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -302,45 +291,42 @@ namespace DPFPCtlXLib
         public void remove_OnEnroll(_IDPFPEnrollmentControlEvents_OnEnrollEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnEnroll have this field set.
+                            if ((helper.m_OnEnrollDelegate != null) && (helper.m_OnEnrollDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnEnroll have this field set.
-                                if ((helper.m_OnEnrollDelegate != null) && (helper.m_OnEnrollDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                // The pre-removal count of 1 means the list is now empty.
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    // The pre-removal count of 1 means the list is now empty.
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -352,25 +338,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnFingerTouchDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnFingerTouchDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -380,44 +363,41 @@ namespace DPFPCtlXLib
         public void remove_OnFingerTouch(_IDPFPEnrollmentControlEvents_OnFingerTouchEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnFingerTouch have this field set.
+                            if ((helper.m_OnFingerTouchDelegate != null) && (helper.m_OnFingerTouchDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnFingerTouch have this field set.
-                                if ((helper.m_OnFingerTouchDelegate != null) && (helper.m_OnFingerTouchDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -429,25 +409,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnFingerRemoveDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnFingerRemoveDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -457,44 +434,41 @@ namespace DPFPCtlXLib
         public void remove_OnFingerRemove(_IDPFPEnrollmentControlEvents_OnFingerRemoveEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnFingerRemove have this field set.
+                            if ((helper.m_OnFingerRemoveDelegate != null) && (helper.m_OnFingerRemoveDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnFingerRemove have this field set.
-                                if ((helper.m_OnFingerRemoveDelegate != null) && (helper.m_OnFingerRemoveDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -506,25 +480,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnCompleteDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnCompleteDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -534,44 +505,41 @@ namespace DPFPCtlXLib
         public void remove_OnComplete(_IDPFPEnrollmentControlEvents_OnCompleteEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnComplete have this field set.
+                            if ((helper.m_OnCompleteDelegate != null) && (helper.m_OnCompleteDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnComplete have this field set.
-                                if ((helper.m_OnCompleteDelegate != null) && (helper.m_OnCompleteDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -583,25 +551,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnReaderConnectDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnReaderConnectDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -611,44 +576,41 @@ namespace DPFPCtlXLib
         public void remove_OnReaderConnect(_IDPFPEnrollmentControlEvents_OnReaderConnectEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnReaderConnect have this field set.
+                            if ((helper.m_OnReaderConnectDelegate != null) && (helper.m_OnReaderConnectDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnReaderConnect have this field set.
-                                if ((helper.m_OnReaderConnectDelegate != null) && (helper.m_OnReaderConnectDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -660,25 +622,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnReaderDisconnectDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnReaderDisconnectDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -688,45 +647,42 @@ namespace DPFPCtlXLib
         public void remove_OnReaderDisconnect(_IDPFPEnrollmentControlEvents_OnReaderDisconnectEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnReaderDisconnect have this field
+                            // set.
+                            if ((helper.m_OnReaderDisconnectDelegate != null) && (helper.m_OnReaderDisconnectDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnReaderDisconnect have this field
-                                // set.
-                                if ((helper.m_OnReaderDisconnectDelegate != null) && (helper.m_OnReaderDisconnectDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -738,25 +694,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnSampleQualityDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnSampleQualityDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -766,44 +719,41 @@ namespace DPFPCtlXLib
         public void remove_OnSampleQuality(_IDPFPEnrollmentControlEvents_OnSampleQualityEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnSampleQuality have this field set.
+                            if ((helper.m_OnSampleQualityDelegate != null) && (helper.m_OnSampleQualityDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnSampleQuality have this field set.
-                                if ((helper.m_OnSampleQualityDelegate != null) && (helper.m_OnSampleQualityDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -815,25 +765,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnStartEnrollDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnStartEnrollDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -843,44 +790,41 @@ namespace DPFPCtlXLib
         public void remove_OnStartEnroll(_IDPFPEnrollmentControlEvents_OnStartEnrollEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnStartEnroll have this field set.
+                            if ((helper.m_OnStartEnrollDelegate != null) && (helper.m_OnStartEnrollDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnStartEnroll have this field set.
-                                if ((helper.m_OnStartEnrollDelegate != null) && (helper.m_OnStartEnrollDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -892,25 +836,22 @@ namespace DPFPCtlXLib
             _IDPFPEnrollmentControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPEnrollmentControlEvents_SinkHelper();
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnCancelEnrollDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPEnrollmentControlEvents_SinkHelper();
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnCancelEnrollDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -920,44 +861,41 @@ namespace DPFPCtlXLib
         public void remove_OnCancelEnroll(_IDPFPEnrollmentControlEvents_OnCancelEnrollEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        int count = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPEnrollmentControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPEnrollmentControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only sinks created by add_OnCancelEnroll have this field set.
+                            if ((helper.m_OnCancelEnrollDelegate != null) && (helper.m_OnCancelEnrollDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPEnrollmentControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                // Only sinks created by add_OnCancelEnroll have this field set.
-                                if ((helper.m_OnCancelEnrollDelegate != null) && (helper.m_OnCancelEnrollDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -1040,27 +978,24 @@ namespace DPFPCtlXLib
             _IDPFPVerificationControlEvents_SinkHelper item = null;
             int cookie;
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_ConnectionPoint == null)
                 {
-                    if (m_ConnectionPoint == null)
-                    {
-                        Init();
-                    }
+                    Init();
+                }
 
-                    item = new _IDPFPVerificationControlEvents_SinkHelper();
-                    // Advise runs before the sink is listed. A failure leaves the list unchanged,
-                    // and the finally block releases the lock.
-                    m_ConnectionPoint.Advise(item, out cookie);
-                    item.m_dwCookie = cookie;
-                    item.m_OnCompleteDelegate = eventSink;
-                    m_aEventSinkHelpers.Add(item);
-                }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+                item = new _IDPFPVerificationControlEvents_SinkHelper();
+                // Advise runs before the sink is listed. A failure leaves the list unchanged,
+                // and the finally block releases the lock.
+                m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
+                item.m_OnCompleteDelegate = eventSink;
+                m_aEventSinkHelpers.Add(item);
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
@@ -1071,46 +1006,43 @@ namespace DPFPCtlXLib
         public void remove_OnComplete(_IDPFPVerificationControlEvents_OnCompleteEventHandler eventSink)
         {
             Monitor.Enter(this);
-            checked
+            try
             {
-                try
+                if (m_aEventSinkHelpers != null)
                 {
-                    if (m_aEventSinkHelpers != null)
-                    {
-                        // Count before removal. A value of 1 means this removal empties the list.
-                        int count = m_aEventSinkHelpers.Count;
+                    // Count before removal. A value of 1 means this removal empties the list.
+                    int count = m_aEventSinkHelpers.Count;
 
-                        int index = 0;
-                        if (0 < count)
+                    int index = 0;
+                    if (0 < count)
+                    {
+                        _IDPFPVerificationControlEvents_SinkHelper helper;
+                        do
                         {
-                            _IDPFPVerificationControlEvents_SinkHelper helper;
-                            do
+                            helper = (_IDPFPVerificationControlEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            if ((helper.m_OnCompleteDelegate != null) && (helper.m_OnCompleteDelegate.Equals(eventSink)))
                             {
-                                helper = (_IDPFPVerificationControlEvents_SinkHelper)m_aEventSinkHelpers[index];
-                                if ((helper.m_OnCompleteDelegate != null) && (helper.m_OnCompleteDelegate.Equals(eventSink)))
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                // The last handler is gone. The connection point is released
+                                // and both fields are reset so the next add reattaches.
+                                if (count <= 1)
                                 {
-                                    m_aEventSinkHelpers.RemoveAt(index);
-                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
-                                    // The last handler is gone. The connection point is released
-                                    // and both fields are reset so the next add reattaches.
-                                    if (count <= 1)
-                                    {
-                                        Marshal.ReleaseComObject(m_ConnectionPoint);
-                                        m_ConnectionPoint = null;
-                                        m_aEventSinkHelpers = null;
-                                    }
-                                    break;
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                 }
-                                index++;
+                                break;
                             }
-                            while (index < count);
+                            index++;
                         }
+                        while (index < count);
                     }
                 }
-                finally
-                {
-                    Monitor.Exit(this);
-                }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
